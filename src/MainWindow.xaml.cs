@@ -47,15 +47,15 @@ namespace ActiveDirectoryPhotoEditor
             // settings.
             Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("en-US");
 
-            GuiException.ProgramName = Resources.ProductName;
+            GuiException.ProgramName = Properties.Resources.ProductName;
 
             // Creates HKCU\Software\ProductName\ProductVersion if missing and leaves _registryKey
             // opened writable at that deepest key. Each version gets its own key.
             _registryKey = Registry.CurrentUser.OpenSubKey("Software", true);
-            _registryKey.CreateSubKey(Resources.ProductName);
-            _registryKey = _registryKey.OpenSubKey(Resources.ProductName, true);
-            _registryKey.CreateSubKey(Resources.ProductVersion);
-            _registryKey = _registryKey.OpenSubKey(Resources.ProductVersion, true);
+            _registryKey.CreateSubKey(Properties.Resources.ProductName);
+            _registryKey = _registryKey.OpenSubKey(Properties.Resources.ProductName, true);
+            _registryKey.CreateSubKey(Properties.Resources.ProductVersion);
+            _registryKey = _registryKey.OpenSubKey(Properties.Resources.ProductVersion, true);
 
             // The ribbon backstage is not used, so its button is hidden when the template provides
             // one.

@@ -56,7 +56,7 @@ namespace ActiveDirectoryPhotoEditor.View
         /// An empty key keeps the window open with a message; only a non-empty key closes it with
         /// DialogResult true.
         /// </summary>
-        public void Save()
+        public virtual void Save()
         {
             if (string.IsNullOrEmpty(ProductKey))
             {

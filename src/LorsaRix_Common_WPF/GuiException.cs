@@ -1,0 +1,7 @@
+namespace LorsaRix_Common_WPF
+{
+    public static class GuiException
+    {
+        public static string ProgramName { get; set; }
+    }
+}
