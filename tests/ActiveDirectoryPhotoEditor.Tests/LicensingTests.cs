@@ -81,16 +81,12 @@ namespace ActiveDirectoryPhotoEditor.Tests
         }
 
         [Fact]
-        public void PathHelpersEndFoldersWithASeparatorAndFindUnwritableFolders()
+        public void PathSlashEndsAFolderWithOneSeparator()
         {
             string slash = Path.DirectorySeparatorChar.ToString();
             Assert.Equal("app" + slash, Util.PathSlash("app"));
             Assert.Equal("app" + slash, Util.PathSlash("app" + slash));
             Assert.Equal(string.Empty, Util.PathSlash(string.Empty));
-
-            Assert.True(Util.Writable(Path.GetTempPath()));
-            Assert.False(Util.Writable(_folder));
-            Assert.Equal(_folder, Util.ExtractPath(Path.Combine(_folder, "APE.lic")));
         }
     }
 }

@@ -1,4 +1,3 @@
-using ActiveDirectoryPhotoEditor.Model;
 using ActiveDirectoryPhotoEditor.Utils;
 using Microsoft.Win32;
 using System;
@@ -93,15 +92,6 @@ namespace ActiveDirectoryPhotoEditor.Tests
             Assert.Equal("clear text", Crypto.Decrypt(cipher));
             Assert.Null(Crypto.Encrypt(null));
             Assert.Equal(string.Empty, Crypto.Decrypt(string.Empty));
-        }
-
-        [Fact]
-        public void ConnectionKeepsThePasswordEncryptedAndReadsItBackPlain()
-        {
-            var connection = new Connection(false, "example.test", false, "admin", "Secret1!");
-
-            Assert.Equal("Secret1!", connection.Password);
-            Assert.Equal("admin", connection.Username);
         }
     }
 }

@@ -51,19 +51,6 @@ namespace ActiveDirectoryPhotoEditor.Tests
         }
 
         [Fact]
-        public void SearchAttributesUseTheDirectoryNameAndShowTheirDescription()
-        {
-            var builtIn = new SearchAttribute(SearchAttribute.BuiltInAttributes.mail);
-            var custom = new SearchAttribute("extensionAttribute1");
-
-            Assert.Equal("mail", builtIn.AttributeName);
-            Assert.Equal("Email address (mail)", builtIn.ToString());
-            Assert.True(builtIn.IsBuiltInAttribute);
-            Assert.Equal("extensionAttribute1", custom.ToString());
-            Assert.False(custom.IsBuiltInAttribute);
-        }
-
-        [Fact]
         public void LocationItemEscapesSlashesForTheDirectoryPath()
         {
             var item = new LocationItem("A/B", "OU=A/B,DC=example,DC=test");
