@@ -68,10 +68,7 @@ namespace LorsaRix.Licensing
 
             if (!string.IsNullOrEmpty(key) && LicenseServer.Confirm(_productCode, key, _userId))
             {
-                LicensedUser = true;
-                License = key;
-                AdditionalInfo = $"Licensed to {_userId}.";
-                return true;
+                return SetLicensed(key);
             }
 
             int daysLeft = TrialDays - (DateTime.Today - firstDay).Days;
@@ -97,7 +94,15 @@ namespace LorsaRix.Licensing
 
             ReadLicenseFile(out DateTime firstDay, out string _);
             WriteLicenseFile(firstDay, licenseKey);
-            return CheckLicense();
+            return SetLicensed(licenseKey);
+        }
+
+        private bool SetLicensed(string key)
+        {
+            LicensedUser = true;
+            License = key;
+            AdditionalInfo = $"Licensed to {_userId}.";
+            return true;
         }
 
         /// <summary>
