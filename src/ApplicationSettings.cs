@@ -34,7 +34,7 @@ namespace ActiveDirectoryPhotoEditor
         /// Starts true and is only cleared by LicenseManager once a license is confirmed or
         /// registered; nothing here sets it back to true.
         /// </summary>
-        public bool IsTrialMode { get => mIsTrialMode; set=> mIsTrialMode=value; }
+        public bool IsTrialMode { get => mIsTrialMode; set { mIsTrialMode = value; NotifyPropertyChanged("IsTrialMode"); } }
 
 
 

@@ -114,10 +114,11 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
             ImportCommand = new RelayCommand(Import);
             CheckForUpdatesCommand = new RelayCommand(CheckForUpdates);
             LoadSearchAttributes();
+            ApplicationSettings.Instance.PropertyChanged += (sender, e) => CheckLicence();
         }
 
         /// <summary>
-        /// Takes the trial state that LicenseManager has settled.
+        /// Takes the trial state that LicenseManager has settled, at start and after a registration.
         /// </summary>
         public void CheckLicence()
         {

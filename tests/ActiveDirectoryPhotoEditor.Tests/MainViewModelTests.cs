@@ -32,7 +32,7 @@ namespace ActiveDirectoryPhotoEditor.Tests
         }
 
         [Fact]
-        public void CheckLicenceTakesTheTrialStateThatLicenseManagerSettled()
+        public void TrialStatusFollowsTheStateThatLicenseManagerSets()
         {
             MainViewModel main = Locator.MainVM;
             var changed = new List<string>();
@@ -41,15 +41,13 @@ namespace ActiveDirectoryPhotoEditor.Tests
             ApplicationSettings.Instance.IsTrialMode = false;
             try
             {
-                main.CheckLicence();
+                Assert.False(main.IsTrialMode);
+                Assert.Contains(MainViewModel.IsTrialModePropertyName, changed);
             }
             finally
             {
                 ApplicationSettings.Instance.IsTrialMode = true;
             }
-
-            Assert.False(main.IsTrialMode);
-            Assert.Contains(MainViewModel.IsTrialModePropertyName, changed);
             Assert.Same(main, Locator.MainVM);
         }
 
