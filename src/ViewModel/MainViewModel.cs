@@ -108,7 +108,7 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
 
         public MainViewModel()
         {
-            ConnectionSettingsCommand = new RelayCommand(() => new ConnectionSettings { Owner = Application.Current.MainWindow }.ShowDialog());
+            ConnectionSettingsCommand = new RelayCommand(EditConnectionSettings);
             ContainersCommand = new RelayCommand(SelectContainers);
             CustomAttributesCommand = new RelayCommand(EditCustomAttributes);
             ImportCommand = new RelayCommand(Import);
@@ -178,6 +178,17 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
                 }
             }
             return new Connection(Options.UseCurrentDomain, Options.CustomDomain, Options.UseCurrentUser, username, password);
+        }
+
+        /// <summary>
+        /// The kept containers belong to the domain they were chosen in, so new settings clear them.
+        /// </summary>
+        private void EditConnectionSettings()
+        {
+            if (new ConnectionSettings { Owner = Application.Current.MainWindow }.ShowDialog() == true)
+            {
+                SelectedLocations.Clear();
+            }
         }
 
         private void SelectContainers()
