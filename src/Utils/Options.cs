@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
 
 namespace ActiveDirectoryPhotoEditor.Utils
 {
@@ -45,7 +46,8 @@ namespace ActiveDirectoryPhotoEditor.Utils
         }
         
         /// <summary>
-        /// Stored encrypted with StringCipher; an empty registry value reads back as empty without
+        /// Protected with DPAPI for the current user, like ProductKey; a value stored earlier with
+        /// StringCipher still reads back. An empty registry value reads back as empty without
         /// being decrypted.
         /// </summary>
         public static string AlternativePassword 
@@ -55,7 +57,14 @@ namespace ActiveDirectoryPhotoEditor.Utils
                 string s = ReadValue(PASSWORD);
                 if (!string.IsNullOrEmpty(s))
                 {
-                    s = StringCipher.Decrypt(s, "SyveRio");
+                    try
+                    {
+                        s = Crypto.Decrypt(s);
+                    }
+                    catch (CryptographicException)
+                    {
+                        s = StringCipher.Decrypt(s, "SyveRio");
+                    }
                 }
                 return s;
             }
@@ -63,7 +72,7 @@ namespace ActiveDirectoryPhotoEditor.Utils
             {
                 // Encrypt passes null or empty through, so clearing the password stores an empty
                 // string.
-                WriteValue(PASSWORD, StringCipher.Encrypt(value, "SyveRio"));
+                WriteValue(PASSWORD, Crypto.Encrypt(value));
             }
         }
 

@@ -43,12 +43,18 @@ namespace ActiveDirectoryPhotoEditor.Tests
         }
 
         [Fact]
-        public void AlternativePasswordIsStoredEncrypted()
+        public void AlternativePasswordIsStoredUnderDataProtectionAndEarlierValuesStillRead()
         {
             Options.AlternativePassword = "Secret1!";
 
-            Assert.NotEqual("Secret1!", RawValue("Pwd"));
+            Assert.Equal("Secret1!", Crypto.Decrypt(RawValue("Pwd")));
             Assert.Equal("Secret1!", Options.AlternativePassword);
+
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Options.REG_PATH))
+            {
+                key.SetValue("Pwd", StringCipher.Encrypt("Earlier1!", "SyveRio"));
+            }
+            Assert.Equal("Earlier1!", Options.AlternativePassword);
         }
 
         [Fact]
