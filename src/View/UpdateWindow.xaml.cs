@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Windows;
 using System.Windows.Input;
+using ActiveDirectoryPhotoEditor.Utils;
 using GalaSoft.MvvmLight.CommandWpf;
 using static ActiveDirectoryPhotoEditor.ViewModel.MainViewModel;
 
@@ -43,7 +44,7 @@ namespace ActiveDirectoryPhotoEditor.View
 
             installerName = "ActiveDirectoryPhotoEditor_" + VersionText + ".exe";
 
-            Uri uri2 = new Uri("http://lorsarix.com/download/" + installerName);
+            Uri uri2 = new Uri("https://lorsarix.com/download/" + installerName);
             string targetPath = Path.Combine(Path.GetTempPath(), installerName);
 
             WebClient client = new WebClient();
@@ -65,7 +66,9 @@ namespace ActiveDirectoryPhotoEditor.View
 
             if (e.Error != null)
             {
-                throw e.Error;
+                e.Error.Log("Cannot download the update").DisplaySorry(false);
+                IsInstalling = false;
+                return;
             }
             if (e.Cancelled)
             {

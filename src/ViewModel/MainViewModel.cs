@@ -31,7 +31,7 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
         /// Lies beside the installers that UpdateWindow downloads: the version on its first line, then
         /// the change log.
         /// </summary>
-        private const string VersionFileUrl = "http://lorsarix.com/download/ActiveDirectoryPhotoEditor.txt";
+        private const string VersionFileUrl = "https://lorsarix.com/download/ActiveDirectoryPhotoEditor.txt";
 
         public ICommand ConnectionSettingsCommand { get; set; }
         public ICommand ContainersCommand { get; set; }
