@@ -49,11 +49,15 @@ namespace ActiveDirectoryPhotoEditor.View
             {
                 domain = Domain.GetCurrentDomain();
             }
-            domainControllerName = domain.FindDomainController().Name;
+            using (DomainController controller = domain.FindDomainController())
+            {
+                domainControllerName = controller.Name;
+            }
             using (DirectoryEntry entry = domain.GetDirectoryEntry())
             {
                 LocationItems.Add(CreateLocationItem(domain.Name, Convert.ToString(entry.Properties["distinguishedName"].Value), true));
             }
+            domain.Dispose();
         }
 
         private LocationItem CreateLocationItem(string name, string dn, bool isRoot = false)
@@ -69,7 +73,7 @@ namespace ActiveDirectoryPhotoEditor.View
             //remove childs first
             locationItem.ChildLocations.Clear();
 
-            using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + domainControllerName + "/" + locationItem.DistinguishedName))
+            using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + domainControllerName + "/" + locationItem.DistinguishedName.Replace("/", "\\/")))
             {
                 entry.AuthenticationType = AuthenticationTypes.Secure;
                 if (connection != null)

@@ -290,7 +290,11 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
         {
             Connection connection = CreateConnection();
             Domain domain = Domain.GetDomain(connection.GetContext());
-            string server = domain.FindDomainController().Name;
+            string server;
+            using (DomainController controller = domain.FindDomainController())
+            {
+                server = controller.Name;
+            }
             List<string> containers = SelectedLocations.Select(location => location.DistinguishedName).ToList();
             if (containers.Count == 0)
             {
@@ -299,6 +303,7 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
                     containers.Add(Convert.ToString(root.Properties["distinguishedName"].Value));
                 }
             }
+            domain.Dispose();
 
             int written = 0;
             foreach (AccountImageLinkItem photo in photos)
@@ -320,7 +325,7 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
             string filter = CreateAccountFilter(AccountType, SelectedSearchAttribute.AttributeName, photo.LinkName);
             foreach (string container in containers)
             {
-                using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + server + "/" + container))
+                using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + server + "/" + container.Replace("/", "\\/")))
                 {
                     entry.AuthenticationType = AuthenticationTypes.Secure;
                     if (!string.IsNullOrWhiteSpace(connection.Username))
