@@ -51,11 +51,11 @@ namespace ActiveDirectoryPhotoEditor
 
             // Creates HKCU\Software\ProductName\ProductVersion if missing and leaves _registryKey
             // opened writable at that deepest key. Each version gets its own key.
-            _registryKey = Registry.CurrentUser.OpenSubKey("Software", true);
-            _registryKey.CreateSubKey(Properties.Resources.ProductName);
-            _registryKey = _registryKey.OpenSubKey(Properties.Resources.ProductName, true);
-            _registryKey.CreateSubKey(Properties.Resources.ProductVersion);
-            _registryKey = _registryKey.OpenSubKey(Properties.Resources.ProductVersion, true);
+            using (RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey productKey = softwareKey.CreateSubKey(Properties.Resources.ProductName))
+            {
+                _registryKey = productKey.CreateSubKey(Properties.Resources.ProductVersion);
+            }
 
             // The ribbon backstage is not used, so its button is hidden when the template provides
             // one.
