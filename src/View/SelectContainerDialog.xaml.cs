@@ -73,7 +73,7 @@ namespace ActiveDirectoryPhotoEditor.View
             //remove childs first
             locationItem.ChildLocations.Clear();
 
-            using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + domainControllerName + "/" + locationItem.DistinguishedName.Replace("/", "\\/")))
+            using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + domainControllerName + "/" + locationItem.DistinguishedName))
             {
                 entry.AuthenticationType = AuthenticationTypes.Secure;
                 if (connection != null)

@@ -325,7 +325,7 @@ namespace ActiveDirectoryPhotoEditor.ViewModel
             string filter = CreateAccountFilter(AccountType, SelectedSearchAttribute.AttributeName, photo.LinkName);
             foreach (string container in containers)
             {
-                using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + server + "/" + container.Replace("/", "\\/")))
+                using (DirectoryEntry entry = new DirectoryEntry("LDAP://" + server + "/" + container))
                 {
                     entry.AuthenticationType = AuthenticationTypes.Secure;
                     if (!string.IsNullOrWhiteSpace(connection.Username))
