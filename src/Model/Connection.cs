@@ -43,9 +43,9 @@ namespace ActiveDirectoryPhotoEditor.Model
             }
         }
 
-        public const string UserCurrentCredentialsPropertyName = "UserCurrentCredentials";
+        public const string UseCurrentCredentialsPropertyName = "UseCurrentCredentials";
         private bool _useCurrentCredentials = true;
-        public bool UserCurrentCredentials
+        public bool UseCurrentCredentials
         {
             get
             {
@@ -54,7 +54,7 @@ namespace ActiveDirectoryPhotoEditor.Model
 
             set
             {
-                Set(UserCurrentCredentialsPropertyName, ref _useCurrentCredentials, value);
+                Set(UseCurrentCredentialsPropertyName, ref _useCurrentCredentials, value);
             }
         }
 
@@ -98,11 +98,11 @@ namespace ActiveDirectoryPhotoEditor.Model
         /// Property order only affects notifications; GetContext reads all of them, so none depend
         /// on each other.
         /// </summary>
-        public Connection(bool use_current_domain, string domain_name, bool user_current_credentials, string username, string password)
+        public Connection(bool use_current_domain, string domain_name, bool use_current_credentials, string username, string password)
         {
             UseCurrentDomain = use_current_domain;
             DomainName = domain_name;
-            UserCurrentCredentials = user_current_credentials;
+            UseCurrentCredentials = use_current_credentials;
             Username = username;
             Password = password;
         }
@@ -114,7 +114,7 @@ namespace ActiveDirectoryPhotoEditor.Model
         public DirectoryContext GetContext()
         {
             IPAddress IP;
-            if ((!UserCurrentCredentials) && (!UseCurrentDomain))
+            if ((!UseCurrentCredentials) && (!UseCurrentDomain))
             {
                 // An IP address can name a server but not a domain, so it is sent as
                 // DirectoryServer rather than Domain.
@@ -127,7 +127,7 @@ namespace ActiveDirectoryPhotoEditor.Model
                     return new DirectoryContext(DirectoryContextType.Domain, DomainName, Username, Password);
                 }
             }
-            else if ((!UseCurrentDomain) && (UserCurrentCredentials))
+            else if ((!UseCurrentDomain) && (UseCurrentCredentials))
             {
                 if (IPAddress.TryParse(DomainName, out IP))
                 {
@@ -139,7 +139,7 @@ namespace ActiveDirectoryPhotoEditor.Model
                 }
                 
             }
-            else if ((UseCurrentDomain) && (!UserCurrentCredentials))
+            else if ((UseCurrentDomain) && (!UseCurrentCredentials))
             {
                 // Current domain with explicit credentials: no name is passed, so the domain comes
                 // from the user named in Username.
@@ -157,15 +157,15 @@ namespace ActiveDirectoryPhotoEditor.Model
         /// </summary>
         public DirectoryContext GetForestContext(string forestName)
         {
-            if ((!UserCurrentCredentials) && (!UseCurrentDomain))
+            if ((!UseCurrentCredentials) && (!UseCurrentDomain))
             {
                 return new DirectoryContext(DirectoryContextType.Forest, forestName, Username, Password);
             }
-            else if ((!UseCurrentDomain) && (UserCurrentCredentials))
+            else if ((!UseCurrentDomain) && (UseCurrentCredentials))
             {
                 return new DirectoryContext(DirectoryContextType.Forest, forestName);
             }
-            else if ((UseCurrentDomain) && (!UserCurrentCredentials))
+            else if ((UseCurrentDomain) && (!UseCurrentCredentials))
             {
                 return new DirectoryContext(DirectoryContextType.Forest, Username, Password);
             }

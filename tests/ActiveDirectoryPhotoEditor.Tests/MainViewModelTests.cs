@@ -91,7 +91,7 @@ namespace ActiveDirectoryPhotoEditor.Tests
             Connection connection = main.CreateConnection();
             Assert.False(connection.UseCurrentDomain);
             Assert.Equal("example.test", connection.DomainName);
-            Assert.False(connection.UserCurrentCredentials);
+            Assert.False(connection.UseCurrentCredentials);
             Assert.Equal("alternative", connection.Username);
             Assert.Equal("Secret1!", connection.Password);
 
@@ -102,7 +102,7 @@ namespace ActiveDirectoryPhotoEditor.Tests
 
             Options.UseCurrentUser = true;
             connection = main.CreateConnection();
-            Assert.True(connection.UserCurrentCredentials);
+            Assert.True(connection.UseCurrentCredentials);
             Assert.Equal(string.Empty, connection.Username);
         }
 
