@@ -40,17 +40,15 @@ namespace ActiveDirectoryPhotoEditor.View
             IsInstalling = true;
             progressBar.Visibility = Visibility.Visible;
 
-            string installerName = string.Empty;
+            string installerName = "ActiveDirectoryPhotoEditor_" + VersionText + ".exe";
 
-            installerName = "ActiveDirectoryPhotoEditor_" + VersionText + ".exe";
-
-            Uri uri2 = new Uri("https://lorsarix.com/download/" + installerName);
+            Uri uri = new Uri("https://lorsarix.com/download/" + installerName);
             string targetPath = Path.Combine(Path.GetTempPath(), installerName);
 
             WebClient client = new WebClient();
             client.DownloadProgressChanged += OnDownloadProgressChanged;
             client.DownloadFileCompleted += OnDownloadComplete;
-            client.DownloadFileAsync(uri2, targetPath, targetPath);
+            client.DownloadFileAsync(uri, targetPath, targetPath);
         }
 
         void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
