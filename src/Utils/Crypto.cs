@@ -34,10 +34,10 @@ namespace ActiveDirectoryPhotoEditor.Utils
                 return cipher;
             }
 
-            byte[] _toEncryptArray = Convert.FromBase64String(cipher);
+            byte[] _toDecryptArray = Convert.FromBase64String(cipher);
             // Throws CryptographicException when the blob was protected by another user or machine
             // profile.
-            byte[] _resultArray = ProtectedData.Unprotect(_toEncryptArray, null, DataProtectionScope.CurrentUser);
+            byte[] _resultArray = ProtectedData.Unprotect(_toDecryptArray, null, DataProtectionScope.CurrentUser);
             return Encoding.UTF8.GetString(_resultArray);
         }
     }
