@@ -23,7 +23,7 @@ namespace ActiveDirectoryPhotoEditor.Utils
         {
             // The result sits under the per-user local application data folder, not the roaming
             // one.
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), $"SyveRio\\ActiveDirectoryPhotoEditor");
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyveRio\\ActiveDirectoryPhotoEditor");
         }
 
         static Logger()

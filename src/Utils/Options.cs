@@ -369,7 +369,7 @@ namespace ActiveDirectoryPhotoEditor.Utils
             }
             catch (Exception ex)
             {
-                ex.Log($"Error writing to registry");
+                ex.Log("Error writing to registry");
                 throw new ApplicationException("Error writing to registry.", ex);
             }
             finally
@@ -389,7 +389,7 @@ namespace ActiveDirectoryPhotoEditor.Utils
             }
             catch (Exception ex)
             {
-                ex.Log($"Error writing to registry");
+                ex.Log("Error writing to registry");
                 throw new ApplicationException("Error writing to registry.", ex);
             }
             finally
